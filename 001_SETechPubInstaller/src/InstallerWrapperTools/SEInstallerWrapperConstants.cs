@@ -65,5 +65,20 @@ namespace InstallerWrapperTools
         /// Currently active form to know on which to redirect OnASyncCancel.
         /// </summary>
         public static int SE_ACTIVE_FORM = 0;
+        /// <summary>
+        /// Applications whose installation log GetAppInstallationLogfile names.
+        /// </summary>
+        public enum INSTALLER_APP
+        {
+            TechPublications = 2
+        }
+    }
+
+    /// <summary>
+    /// Values of SE_ACTIVE_FORM for the wrapper's main forms (the progress window sets 2).
+    /// </summary>
+    public static class EnumInstallerType
+    {
+        public const int SOLID_EDGE_TECH_PUB = 1;
     }
 }
