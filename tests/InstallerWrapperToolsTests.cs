@@ -1,5 +1,6 @@
 using System.IO;
 using InstallerWrapperTools;
+using Microsoft.Win32;
 using Xunit;
 
 public class InstallerWrapperToolsTests
@@ -34,5 +35,26 @@ public class InstallerWrapperToolsTests
 
         Assert.Equal(expected, log);
         Assert.False(File.Exists(log));
+    }
+
+    [Fact]
+    public void FindPCBCollaborationGivesTheVersionKeyOnlyWithTheDllPresent()
+    {
+        const string entry = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\{4CED37AD-A90E-4E81-B6D6-8FF23E9F275F}";
+        string location = Path.Combine(Path.GetTempPath(), "pcb-" + System.Guid.NewGuid().ToString("N"));
+        string version = "", found = "x";
+        try
+        {
+            Registry.LocalMachine.CreateSubKey(entry).SetValue("InstallLocation", location);
+            SEInstallerWrapperAPIs.FindPCBCollaboration(ref version, ref found);
+            Assert.Equal("", found);
+            File.WriteAllText(location + "\\Program\\EDMDCollaborator.dll", "");
+            SEInstallerWrapperAPIs.FindPCBCollaboration(ref version, ref found);
+            Assert.Equal("SE2020", found);
+        }
+        finally
+        {
+            Registry.LocalMachine.DeleteSubKeyTree(entry);
+        }
     }
 }

@@ -40,10 +40,6 @@ namespace SETechPubInstaller
             string strInstallationPath = "";
             string strTechPubVer = "";
             string strInstallLocation = "";
-            // FormClosing reports the cancel exit code only while this value is still
-            // SOLID_EDGE_TECH_PUB.
-            SEInstallerWrapperConstants.SE_ACTIVE_FORM = EnumInstallerType.SOLID_EDGE_TECH_PUB;
-
             // The admin check runs first, so a non-admin run exits with code 1925 before anything
             // else is read.
             bool booIsAdmin = SEInstallerWrapperAPIs.IsAdministrator();
@@ -83,6 +79,10 @@ namespace SETechPubInstaller
                 Application.Exit();
                 return;
             }
+            // FormClosing reports the cancel exit code only while this value is still
+            // SOLID_EDGE_TECH_PUB. It is set after the checks above, whose Application.Exit also
+            // passes through FormClosing and must keep their own exit codes.
+            SEInstallerWrapperConstants.SE_ACTIVE_FORM = EnumInstallerType.SOLID_EDGE_TECH_PUB;
 
 
             // A missing EULA file leaves the box empty; the agreement checkbox still works.
