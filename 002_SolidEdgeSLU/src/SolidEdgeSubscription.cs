@@ -406,7 +406,9 @@ namespace SolidEdgeSLU
             {
                 GetStringResourceHanlde();
             }
-            StringBuilder sbResult = new StringBuilder();
+            // One 1024-character chunk: Mono copies a native string back into only the last chunk
+            // of a StringBuilder grown from the default 16.
+            StringBuilder sbResult = new StringBuilder(1024);
             sbResult.Length = 1024;
             try
             {

@@ -462,7 +462,7 @@ namespace SolidEdgeSLU
 
             if (thisSLUData.bFirstTimeActivation)
             {
-                thisSLUData.strTM = DateTime.Now.ToString("mmddyyyy");
+                thisSLUData.strTM = DateTime.Now.ToString("MMddyyyy");
             }
             else
             {
