@@ -7,8 +7,9 @@ using Microsoft.Win32;
 using SETechPubInstaller;
 using Xunit;
 
-// Tests that create forms run one at a time (one collection), as do those that share the wrapper's settings.
-[Collection("Forms")]
+// The tests share forms, static settings, the registry and the helper's log: they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public class SETechPubInstallerTests
 {
     private static string NewFolder()

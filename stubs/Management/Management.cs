@@ -1,9 +1,9 @@
 // Stand-in for System.Management (WMI), whose queries throw under Mono. It holds only the members
 // IsNetworkConnected uses and answers "SELECT NetConnectionStatus FROM Win32_NetworkAdapter" from
-// this machine's network interfaces (/sys/class/net): 2 (connected) for one that is up, 7 (media
-// disconnected) for one that is not, and no status for the loopback interface, which is no adapter.
+// this machine's network interfaces: 2 (connected) for one that is up, 7 (media disconnected) for
+// one that is not, and no status for the loopback interface, which is no adapter.
 using System.Collections.Generic;
-using System.IO;
+using System.Net.NetworkInformation;
 
 namespace System.Management
 {
@@ -34,13 +34,12 @@ namespace System.Management
                 throw new NotSupportedException(query);
             }
             var adapters = new List<ManagementObject>();
-            foreach (string device in Directory.GetDirectories("/sys/class/net"))
+            foreach (NetworkInterface device in NetworkInterface.GetAllNetworkInterfaces())
             {
                 var adapter = new ManagementObject();
-                if (File.ReadAllText(Path.Combine(device, "type")).Trim() != "772") // ARPHRD_LOOPBACK
+                if (device.NetworkInterfaceType != NetworkInterfaceType.Loopback)
                 {
-                    bool up = File.ReadAllText(Path.Combine(device, "operstate")).Trim() == "up";
-                    adapter["NetConnectionStatus"] = (ushort)(up ? 2 : 7);
+                    adapter["NetConnectionStatus"] = (ushort)(device.OperationalStatus == OperationalStatus.Up ? 2 : 7);
                 }
                 adapters.Add(adapter);
             }
