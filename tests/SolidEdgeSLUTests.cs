@@ -109,4 +109,24 @@ public class SolidEdgeSLUTests
         Assert.Equal("", Utilities.GetDataFromResponseString(response, "data"));
         Assert.Equal("", Utilities.GetDataFromResponseString(response, "checksum"));
     }
+
+    // These ask the licence service stand-in, which .ci/run starts (stubs/license-service.sh start).
+    [Fact]
+    public void RenewalIsRefusedByTheServiceAndTheStatusIsReportedHome()
+    {
+        string soldTo = new Random().Next(10000, 99999).ToString();
+        var data = new SLUData { strProgramFolder = Bin + "/", strSYSN = "C1", strINST = soldTo, strPVR = "225", strTM = DateTime.Now.ToString() };
+
+        Assert.True(Utilities.GetLicenseFromCALLAVIKWebSite(data));
+        Utilities.ProcessAndValidateResponseStream(data, out SLUResponseData response);
+        Assert.Equal("Error", response.strCode);
+        Assert.Equal("101201", response.strSysCode);
+        Assert.Equal("", response.strData);
+        Assert.Equal(Utilities.VerifyDataNode(response.strData, response.strChecksum), response.bValidData);
+        Assert.True(response.bValidData);
+
+        data.intProcessStatus = 0;
+        Utilities.ReportProcessStatus(data);
+        Assert.Contains("SLU_RH: INST=" + soldTo + " PRD=SE RPVL=0", File.ReadAllText(Path.Combine(Path.GetTempPath(), "LicenseService.log")));
+    }
 }
