@@ -12,9 +12,9 @@ using Xunit;
 
 public class SETechPubInstallerTests
 {
-    private static string NewFolder()
+    internal static string NewFolder()
     {
-        string folder = Path.Combine(Path.GetTempPath(), "tp-" + Guid.NewGuid().ToString("N"));
+        string folder = Path.Combine(Path.GetTempPath(), "test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(folder);
         return folder;
     }

@@ -9,13 +9,6 @@ public class SolidEdgeSLUTests
 {
     private static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
 
-    private static string NewFolder()
-    {
-        string folder = Path.Combine(Path.GetTempPath(), "slu-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(folder);
-        return folder;
-    }
-
     [Fact]
     public void ArgumentsTellFirstActivationFromRenewal()
     {
@@ -53,7 +46,7 @@ public class SolidEdgeSLUTests
     [Fact]
     public void ProductFamilyComesFromTheIniElseSE()
     {
-        string folder = NewFolder() + "/";
+        string folder = SETechPubInstallerTests.NewFolder() + "/";
         Assert.Equal("SE", Utilities.GetProductFamily(folder));
         // Without MONO_IOMAP, File.Exists looks for the "\" name and the profile reader reads "/".
         File.WriteAllText(folder + "\\SELicense.ini", "");
@@ -74,7 +67,7 @@ public class SolidEdgeSLUTests
     [InlineData("FEATURE feature ugslmd 226 permanent HOSTID=ANY")]      // HOSTID without COMPOSITE2
     public void DownloadedLicenceIsRefused(string feature)
     {
-        string licence = Path.Combine(NewFolder(), "SELicense.lic");
+        string licence = Path.Combine(SETechPubInstallerTests.NewFolder(), "SELicense.lic");
         File.WriteAllText(licence, "SERVER this_host ANY\n" + feature + "\n");
         Assert.False(Utilities.IsDownloadedLicenseValid(licence, "225"));
     }
@@ -82,7 +75,7 @@ public class SolidEdgeSLUTests
     [Fact]
     public void SoldToIdIsReadOnlyAfterTheServerLineAndOnlyWhenNumeric()
     {
-        var data = new SLUData { strFileName = Path.Combine(NewFolder(), "SELicense.lic") };
+        var data = new SLUData { strFileName = Path.Combine(SETechPubInstallerTests.NewFolder(), "SELicense.lic") };
         File.WriteAllText(data.strFileName, "VENDOR_STRING=\"999-before\"\nSERVER host server_id\nFEATURE f ugslmd 1 permanent VENDOR_STRING=\"ABC-1\"\n");
         Utilities.ReadSoldToIDFromLicenseFile(data);
         Assert.Equal("", data.strINST);
