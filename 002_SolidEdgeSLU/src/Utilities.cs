@@ -33,6 +33,9 @@ namespace SolidEdgeSLU
         [DllImport("kernel32.dll", EntryPoint = "CreateProcess")]
         private static extern bool CreateProcess(string lpApplicationName, string lpCommandLine, IntPtr lpProcessAttributes, IntPtr lpThreadAttributes, bool bInheritHandles, uint dwCreationFlags, IntPtr lpEnvironment, string lpCurrentDirectory, ref STARTUPINFO lpStartupInfo, out PROCESS_INFORMATION lpProcessInformation);
 
+        [DllImport("kernel32.dll", EntryPoint = "CloseHandle")]
+        private static extern bool CloseHandle(IntPtr hObject);
+
         public struct PROCESS_INFORMATION
         {
             public IntPtr hProcess;
@@ -400,6 +403,9 @@ namespace SolidEdgeSLU
             {
                 SolidEdgeSLULog.WriteLog("Edge executable exists.  Launch Edge");
                 CreateProcess(strEdgeExe, null, IntPtr.Zero, IntPtr.Zero, false, 0u, IntPtr.Zero, null, ref oStartupInfo, out oProcessInfo);
+                // Solid Edge runs on by itself; its handles are not kept.
+                CloseHandle(oProcessInfo.hThread);
+                CloseHandle(oProcessInfo.hProcess);
             }
             SolidEdgeSLULog.WriteLog("***End InitiateSolidEdge");
         }

@@ -82,6 +82,7 @@ namespace InstallerWrapperTools
                     string strProgram = "\\program";
                     if (strTemp.EndsWith("\\")) { strTemp = strTemp.Substring(0, strTemp.Length - 1); }
                     if (strTemp.ToLower().EndsWith(strProgram)) { strTemp = strTemp.Substring(0, (strTemp.Length - strProgram.Length)); }
+                    installPath = strTemp;
                 }
                 // A trailing backslash is added only for an existing folder, so callers can append
                 // a file name. A missing folder is returned as read.
@@ -131,7 +132,7 @@ namespace InstallerWrapperTools
                 registryPath = (@"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\{#ProductCode#}").Replace("#ProductCode#", entry.Value);
                 try
                 {
-                    RegistryKey thisPCBInstallationKey = Registry.LocalMachine.OpenSubKey(registryPath);
+                    using RegistryKey thisPCBInstallationKey = Registry.LocalMachine.OpenSubKey(registryPath);
                     if (thisPCBInstallationKey != null)
                     {
                         object myValue = thisPCBInstallationKey.GetValue("InstallLocation");
@@ -194,10 +195,11 @@ namespace InstallerWrapperTools
                         // If the group is not found, groupPrincipal is null and the catch returns
                         // false.
                         var groupPrincipal = GroupPrincipal.FindByIdentity(context, "Administrators");
+                        // A user listed directly in the group is matched here, a member of a
+                        // nested group by the loop below.
+                        ret_val = userPrincipal.IsMemberOf(groupPrincipal);
                         var members = groupPrincipal.Members;
                         var enumerator = members.GetEnumerator();
-                        // Only nested groups are tested here. A user listed directly in the group
-                        // is not matched by this loop.
                         while (enumerator.MoveNext())
                         {
                             var member = enumerator.Current;
@@ -233,8 +235,10 @@ namespace InstallerWrapperTools
             if (strFolderName.Contains("~"))
             {
                 StringBuilder pathBuilder = new StringBuilder(255);
-                FolderUtils.GetLongPathName(strFolderName, pathBuilder, pathBuilder.Capacity);
-                strFolderName = pathBuilder.ToString();
+                if (FolderUtils.GetLongPathName(strFolderName, pathBuilder, pathBuilder.Capacity) > 0)
+                {
+                    strFolderName = pathBuilder.ToString();
+                }
             }
             // A drive root such as "C:\" fails: GetDirectoryName returns null, Equals throws, and
             // the catch gives false. A path without any backslash also fails, because Substring

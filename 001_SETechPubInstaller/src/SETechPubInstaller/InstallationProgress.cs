@@ -18,6 +18,16 @@ namespace SETechPubInstaller
         /// </summary>
         const int CP_NOCLOSE_BUTTON = 0x200;
 
+        /// <summary>
+        /// Windows Installer's code for a failed install, reported when setup did not run.
+        /// </summary>
+        const int ERROR_INSTALL_FAILURE = 1603;
+
+        /// <summary>
+        /// Exit code that Finish reports: setup's own, or ERROR_INSTALL_FAILURE when it did not run.
+        /// </summary>
+        private int installExitCode = ERROR_INSTALL_FAILURE;
+
         #region Windows Controls
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.PictureBox pictureBox1;
@@ -70,8 +80,8 @@ namespace SETechPubInstaller
 
             string productMediaBinary = productMediaFolder + InstallerWrapperTools.SEInstallerWrapperConstants.SE_PRODUCT_INSTALL_EXE;
 
-            // When setup is missing, nothing is installed and no license variable is set, yet
-            // Finish still becomes enabled and the exit code stays 0.
+            // When setup is missing, nothing is installed and no license variable is set, and
+            // Finish reports ERROR_INSTALL_FAILURE.
             if (File.Exists(productMediaBinary))
             {
                 SETechPublicationsLogger.WriteLogEntry("***Start Tech Publications Installation.");
@@ -111,7 +121,7 @@ namespace SETechPubInstaller
                 this.prgTechPub.Style = ProgressBarStyle.Continuous;
                 this.prgTechPub.Value = 100;
 
-                SETechPublicationsLogger.WriteLogEntry("***Tech Publications Installation Complete.");
+                SETechPublicationsLogger.WriteLogEntry("***Tech Publications Installation Complete. Exit code: " + installExitCode);
 
                 string licenseFile = InstallerWrapperTools.SEInstallerWrapperConstants.SE_LICENSE_FILE;
                 // Only set when the license file exists. The Machine target needs elevation and
@@ -164,11 +174,12 @@ namespace SETechPubInstaller
             while (boolProcessPending_Install)
             {
 
-                // Polls every 100 ms until setup exits. Its exit code is read but not passed back.
+                // Polls every 100 ms until setup exits. Its exit code is the worker's result.
                 if (Process.HasExited)
                 {
                     boolProcessPending_Install = false;
                     exitCode = Process.ExitCode;
+                    e.Result = exitCode;
                     break;
                 }
 
@@ -191,6 +202,11 @@ namespace SETechPubInstaller
             {
                 this.prgTechPub.Style = ProgressBarStyle.Blocks;
                 this.prgTechPub.Value = 100;
+                SETechPublicationsLogger.WriteLogEntry("Tech Publications setup could not be run: " + e.Error.Message);
+            }
+            else
+            {
+                installExitCode = (int)e.Result;
             }
         }
 
@@ -201,8 +217,8 @@ namespace SETechPubInstaller
         private void btnFinish_Click(object sender, EventArgs e)
         {
 
-            // Always reports success to the caller, whatever the install outcome.
-            Environment.ExitCode = 0;
+            // Reports the install outcome to the caller: setup's exit code, or ERROR_INSTALL_FAILURE.
+            Environment.ExitCode = installExitCode;
             Application.Exit();
         }
         #endregion Methods

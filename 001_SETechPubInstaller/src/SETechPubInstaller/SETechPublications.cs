@@ -174,7 +174,7 @@ namespace SETechPubInstaller
             string strKey = "";
             try
             {
-                RegistryKey theRegKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Default);
+                using RegistryKey theRegKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Default);
                 if (strVersion.Equals("110"))
                 {
                     strKeyVersion = "";
@@ -217,7 +217,7 @@ namespace SETechPubInstaller
                 // Publications 2021\Settings, while ST10 gives the key with no year suffix.
                 strKey = @"SOFTWARE\WOW6432Node\Siemens\Solid Edge Technical Publications###\Settings".Replace("###", strKeyVersion);
 
-                var publicationLocationKey = Registry.LocalMachine.OpenSubKey(strKey);
+                using var publicationLocationKey = Registry.LocalMachine.OpenSubKey(strKey);
                 if (publicationLocationKey != null)
                 {
                     var location64 = publicationLocationKey.GetValue("Location64");
