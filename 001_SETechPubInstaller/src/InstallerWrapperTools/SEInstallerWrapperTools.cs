@@ -10,11 +10,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
 using Interop = SolidEdge.InstallData.Interop;
-using Income = System.Windows.Forms;
-using Outcome = System.Drawing;
-using Syscom = System.Runtime.Serialization;
-using Sysval = System.Runtime.CompilerServices;
-using Syscol = System.Collections.Generic;
 using System.Text;
 using System.Resources;
 
