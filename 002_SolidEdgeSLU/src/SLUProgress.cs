@@ -25,7 +25,7 @@ namespace SolidEdgeSLU
             SLULicenseChecker.WorkerReportsProgress = true;
             SLULicenseChecker.WorkerSupportsCancellation = true;
             SLULicenseChecker.DoWork += new System.ComponentModel.DoWorkEventHandler(SLULicenseChecker_DoWork);
-            SLULicenseChecker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(SLULicenseWorkder_RunWorkerCompleted);
+            SLULicenseChecker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(SLULicenseChecker_RunWorkerCompleted);
 
             if (!SLULicenseChecker.IsBusy)
             {
@@ -48,7 +48,7 @@ namespace SolidEdgeSLU
         /// Cancelled, failed and finished outcomes all stop the timer and close the window, which
         /// lets Main continue.
         /// </summary>
-        private void SLULicenseWorkder_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        private void SLULicenseChecker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             if (e.Cancelled == true)
             {

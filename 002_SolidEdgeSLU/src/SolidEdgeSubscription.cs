@@ -378,7 +378,7 @@ namespace SolidEdgeSLU
         /// <summary>
         /// Loads the library on first use and caches the handle for later lookups.
         /// </summary>
-        private IntPtr GetStringResourceHanlde()
+        private IntPtr GetStringResourceHandle()
         {
             IntPtr ptrLib = IntPtr.Zero;
             if (IntPtr.Zero != m_ResourceHandle)
@@ -404,7 +404,7 @@ namespace SolidEdgeSLU
             strResString = "";
             if (IntPtr.Zero == m_ResourceHandle)
             {
-                GetStringResourceHanlde();
+                GetStringResourceHandle();
             }
             // One 1024-character chunk: Mono copies a native string back into only the last chunk
             // of a StringBuilder grown from the default 16.
@@ -414,9 +414,8 @@ namespace SolidEdgeSLU
             {
                 Count = LoadString(m_ResourceHandle, intResID, sbResult, 1024);
             }
-            catch (Exception Ex)
+            catch (Exception)
             {
-                String strErr = Ex.Message;
             }
             strResString = sbResult.ToString();
             return Count;

@@ -66,7 +66,7 @@ namespace SolidEdgeSLU
             public IntPtr hStdError;
         }
 
-        public static bool AcceptAllCertificatePolicy(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
+        public static bool ValidateServerCertificate(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
         {
             return sslPolicyErrors == SslPolicyErrors.None;
         }
@@ -175,7 +175,7 @@ namespace SolidEdgeSLU
             {
                 SolidEdgeSLULog.WriteLog("Network Connection OK");
                 PrepareURLFromIncomingParameters(thisSLUData, false);
-                ServicePointManager.ServerCertificateValidationCallback += new RemoteCertificateValidationCallback(AcceptAllCertificatePolicy);
+                ServicePointManager.ServerCertificateValidationCallback += new RemoteCertificateValidationCallback(ValidateServerCertificate);
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                 try
                 {
@@ -589,7 +589,7 @@ namespace SolidEdgeSLU
             }
             SolidEdgeSLULog.WriteLog("Prepare Response URL");
             PrepareURLFromIncomingParameters(thisSLUData, true);
-            ServicePointManager.ServerCertificateValidationCallback += new RemoteCertificateValidationCallback(AcceptAllCertificatePolicy);
+            ServicePointManager.ServerCertificateValidationCallback += new RemoteCertificateValidationCallback(ValidateServerCertificate);
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
             try
             {
