@@ -25,8 +25,7 @@ internal partial class Module1
     internal static unsafe ᜉ.ᝰ* Assign(ᜉ.ᝰ* target, ᜉ.ᝰ* source)
     {
         MoveFrom(target, source);
-        ᜉ.ᝰ* result = target;
-        return result;
+        return target;
     }
 
     /// <summary>
@@ -78,8 +77,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     /// <summary>
@@ -138,8 +136,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool IsBit5Set(ᜉ.aq.ᜀ* self)
@@ -153,8 +150,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     internal static unsafe void Release(ᜉ.ay* self)
@@ -182,8 +178,7 @@ internal partial class Module1
         {
             ᜀ((void*)self);
         }
-        void* result = (void*)self;
-        return result;
+        return self;
     }
 
     /// <summary>
@@ -226,8 +221,7 @@ internal partial class Module1
 
     internal static unsafe ᜪ* NullPointer()
     {
-        ᜪ* result = null;
-        return result;
+        return null;
     }
 
     /// <summary>
@@ -237,8 +231,7 @@ internal partial class Module1
     internal static unsafe ᜉ.ᝥ Increment(ᜉ.ᝥ* self)
     {
         *(int*)self = *(int*)self + 1;
-        ᜉ.ᝥ result = (ᜉ.ᝥ)(*(int*)self);
-        return result;
+        return (ᜉ.ᝥ)(*(int*)self);
     }
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool IsBit7Set(ᜉ.ᝨ* self)
@@ -252,8 +245,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool IsBit12Set(ᜉ.ᝨ* self)
@@ -267,8 +259,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool IsBit18Set(ᜉ.ᝨ* self)
@@ -282,8 +273,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     /// <summary>
@@ -291,8 +281,7 @@ internal partial class Module1
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool HasAnyOf16640(ᜉ.ᝨ* self)
     {
-        bool result = HasAnyFlag(self, 16640u);
-        return result;
+        return HasAnyFlag(self, 16640u);
     }
 
     /// <summary>
@@ -310,8 +299,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     /// <summary>
@@ -329,8 +317,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     /// <summary>
@@ -371,8 +358,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool IsBit0Set(ᜉ.ᝪ.ᜀ* self)
@@ -386,8 +372,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     internal static unsafe void SetBit1(ᜉ.ᝪ.ᜀ* self)
@@ -416,8 +401,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     internal static unsafe void SetBit3(ᜉ.ᝪ.ᜀ* self)
@@ -441,8 +425,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     /// <summary>
@@ -455,8 +438,7 @@ internal partial class Module1
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool HasFlags6(ᜉ.ᝪ.ᜀ* self)
     {
-        bool result = HasAllFlags(self, 6u);
-        return result;
+        return HasAllFlags(self, 6u);
     }
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool HasAllFlags(ᜉ.ᝪ.ᜀ* self, uint flags)
@@ -470,8 +452,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     /// <summary>
@@ -500,8 +481,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     internal static unsafe void ClearBit3(ᜉ.aq.ᜀ* self)
@@ -520,8 +500,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     internal static unsafe void SetBit3(ᜉ.ax.ᜀ* self)
@@ -540,8 +519,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     internal static unsafe void SetBit1(ᜉ.ax.ᜁ* self)
@@ -554,15 +532,13 @@ internal partial class Module1
     /// </summary>
     internal static uint LowByte(ᜉ.ᝥ value)
     {
-        uint result = (uint)(int)value & 255u;
-        return result;
+        return (uint)value & 255u;
     }
 
     internal static unsafe ᜉ.ᝦ Increment(ᜉ.ᝦ* self)
     {
         *(int*)self = *(int*)self + 1;
-        ᜉ.ᝦ result = (ᜉ.ᝦ)(*(int*)self);
-        return result;
+        return (ᜉ.ᝦ)(*(int*)self);
     }
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool IsBit0Set(ᜉ.ᝨ* self)
@@ -576,8 +552,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool IsBit1Set(ᜉ.ᝨ* self)
@@ -591,8 +566,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool IsBit2Set(ᜉ.ᝨ* self)
@@ -606,8 +580,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool IsBit3Set(ᜉ.ᝨ* self)
@@ -621,8 +594,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     internal static unsafe void SetBit5(ᜉ.ᝨ* self)
@@ -641,8 +613,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool IsBit6Set(ᜉ.ᝨ* self)
@@ -656,8 +627,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     internal static unsafe void SetBit7(ᜉ.ᝨ* self)
@@ -681,8 +651,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     internal static unsafe void SetBit10(ᜉ.ᝨ* self)
@@ -701,8 +670,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool IsBit14Set(ᜉ.ᝨ* self)
@@ -716,8 +684,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     internal static unsafe void SetBit16(ᜉ.ᝨ* self)
@@ -741,8 +708,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     /// <summary>
@@ -758,8 +724,7 @@ internal partial class Module1
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool HasAnyOf14(ᜉ.ᝨ* self)
     {
-        bool result = HasAnyFlag(self, 14u);
-        return result;
+        return HasAnyFlag(self, 14u);
     }
 
     /// <summary>
@@ -772,8 +737,7 @@ internal partial class Module1
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool HasAnyOf196608(ᜉ.ᝨ* self)
     {
-        bool result = HasAnyFlag(self, 196608u);
-        return result;
+        return HasAnyFlag(self, 196608u);
     }
 
     /// <summary>
@@ -782,8 +746,7 @@ internal partial class Module1
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool HasAllOf196608(ᜉ.ᝨ* self)
     {
-        bool result = HasAllFlags(self, 196608u);
-        return result;
+        return HasAllFlags(self, 196608u);
     }
 
     /// <summary>
@@ -796,8 +759,7 @@ internal partial class Module1
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool HasAnyOf1056(ᜉ.ᝨ* self)
     {
-        bool result = HasAnyFlag(self, 1056u);
-        return result;
+        return HasAnyFlag(self, 1056u);
     }
 
     /// <summary>
@@ -805,8 +767,7 @@ internal partial class Module1
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool HasAnyOf16640Second(ᜉ.ᝨ* self)
     {
-        bool result = HasAnyFlag(self, 16640u);
-        return result;
+        return HasAnyFlag(self, 16640u);
     }
 
     /// <summary>
@@ -819,14 +780,12 @@ internal partial class Module1
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool HasAnyOf16768(ᜉ.ᝨ* self)
     {
-        bool result = HasAnyFlag(self, 16768u);
-        return result;
+        return HasAnyFlag(self, 16768u);
     }
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool HasAllOf16768(ᜉ.ᝨ* self)
     {
-        bool result = HasAllFlags(self, 16768u);
-        return result;
+        return HasAllFlags(self, 16768u);
     }
 
     /// <summary>
@@ -842,8 +801,7 @@ internal partial class Module1
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool HasAnyOf213376(ᜉ.ᝨ* self)
     {
-        bool result = HasAnyFlag(self, 213376u);
-        return result;
+        return HasAnyFlag(self, 213376u);
     }
 
     /// <summary>
@@ -851,8 +809,7 @@ internal partial class Module1
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool HasAnyOf32847(ᜉ.ᝨ* self)
     {
-        bool result = HasAnyFlag(self, 32847u);
-        return result;
+        return HasAnyFlag(self, 32847u);
     }
 
     /// <summary>
@@ -878,8 +835,7 @@ internal partial class Module1
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool HasAnyOf16640Third(ᜉ.ᝨ* self)
     {
-        bool result = HasAnyFlag(self, 16640u);
-        return result;
+        return HasAnyFlag(self, 16640u);
     }
 
     /// <summary>
@@ -942,8 +898,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     /// <summary>
@@ -951,8 +906,7 @@ internal partial class Module1
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool HasAllOf66048(ᜉ.ᝨ* self)
     {
-        bool result = HasAllFlags(self, 66048u);
-        return result;
+        return HasAllFlags(self, 66048u);
     }
 
     internal static unsafe ᜉ.ᝨ* Clear(ᜉ.ᝨ* self)
@@ -964,28 +918,24 @@ internal partial class Module1
     internal static unsafe ᜉ.ᝨ* Assign(ᜉ.ᝨ* target, ᜉ.ᝨ* source)
     {
         *(int*)target = *(int*)source;
-        ᜉ.ᝨ* result = target;
-        return result;
+        return target;
     }
 
     internal static unsafe ᜉ.ᝨ* Assign(ᜉ.ᝨ* target, uint* source)
     {
         *(int*)target = *(int*)source;
-        ᜉ.ᝨ* result = target;
-        return result;
+        return target;
     }
 
     internal static unsafe ᜉ.ᝨ* Or(ᜉ.ᝨ* target, ᜉ.ᝨ* source)
     {
         *(int*)target = *(int*)target | *(int*)source;
-        ᜉ.ᝨ* result = target;
-        return result;
+        return target;
     }
 
     internal static unsafe uint And(ᜉ.ᝨ* self, uint* other)
     {
-        uint result = (uint)(*(int*)self & *(int*)other);
-        return result;
+        return (uint)(*(int*)self & *(int*)other);
     }
 
     /// <summary>
@@ -994,8 +944,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe uint Xor(ᜉ.ᝨ* self, ᜉ.ᝨ* other)
     {
-        uint result = (uint)(*(int*)self ^ *(int*)other);
-        return result;
+        return (uint)(*(int*)self ^ *(int*)other);
     }
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool AreEqual(ᜉ.ᝨ* self, ᜉ.ᝨ* other)
@@ -1009,8 +958,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool AreEqual(ᜉ.ᝨ* self, uint* other)
@@ -1024,8 +972,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool AreNotEqual(ᜉ.ᝨ* self, uint* other)
@@ -1039,14 +986,12 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     internal static unsafe uint ToUInt(ᜉ.ᝨ* self)
     {
-        uint result = (uint)(*(int*)self);
-        return result;
+        return (uint)(*(int*)self);
     }
 
     /// <summary>
@@ -1064,8 +1009,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     /// <summary>
@@ -1087,8 +1031,7 @@ internal partial class Module1
     internal static unsafe ᜉ.ᝪ.ᜀ* Assign(ᜉ.ᝪ.ᜀ* target, uint* source)
     {
         *(int*)target = *(int*)source;
-        ᜉ.ᝪ.ᜀ* result = target;
-        return result;
+        return target;
     }
 
     internal static unsafe void SetBit0(ᜉ.ᝫ.ᜀ* self)
@@ -1112,8 +1055,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     internal static unsafe void SetFlags6(ᜉ.ᝫ.ᜀ* self)
@@ -1123,8 +1065,7 @@ internal partial class Module1
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool HasFlags6(ᜉ.ᝫ.ᜀ* self)
     {
-        bool result = HasAllFlags(self, 6u);
-        return result;
+        return HasAllFlags(self, 6u);
     }
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool HasAllFlags(ᜉ.ᝫ.ᜀ* self, uint flags)
@@ -1138,8 +1079,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)] internal static unsafe bool IsBit0Set(ᜉ.ap.ᜀ* self)
@@ -1153,15 +1093,13 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     internal static unsafe ᜉ.ap.ᜀ* Assign(ᜉ.ap.ᜀ* target, ᜉ.ap.ᜀ* source)
     {
         *(int*)target = *(int*)source;
-        ᜉ.ap.ᜀ* result = target;
-        return result;
+        return target;
     }
 
     internal static unsafe void ClearBit0(ᜉ.aq.ᜀ* self)
@@ -1315,8 +1253,7 @@ internal partial class Module1
         {
             flag = 0;
         }
-        bool result = flag != 0;
-        return result;
+        return flag != 0;
     }
 
     internal static unsafe void SetBit8(ᜉ.ax.ᜀ* self)
