@@ -10,7 +10,7 @@
 set -e
 cd "$(dirname "$0")/.."
 dotnet build Parts.slnx -nologo -v q >/dev/null
-bin="$PWD/001_SETechPubInstaller/src/SETechPubInstaller/bin/Debug/net48"
+bin="$PWD/src/SETechPubInstaller/bin/Debug/net48"
 cp stubs/TechPubSetup/universalEULA.rtf "$bin/\\universalEULA.rtf"
 mkdir -p "$bin/TechPublication"
 cp stubs/TechPubSetup/bin/Debug/net48/TechPubSetup.exe "$bin/TechPublication/Solid_Edge_Technical_Publications_2025.exe"
